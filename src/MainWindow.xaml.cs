@@ -475,8 +475,9 @@ namespace RibbonTest
                 {
 
                     // The saved position is the device's top-left corner relative to the canvas.
-                    // It is found by mapping the device's local (0, 0) point up to the canvas.
-                    Point point = device.deviceDisplay.TransformToAncestor(mycanvas).Transform(new Point(0, 0));
+                    // It is found by mapping the device's local (0, 0) point up to the canvas. A
+                    // deleted device's panel is off the canvas, so it is saved at (0, 0).
+                    Point point = device.deviceDisplay.Parent == null ? new Point(0, 0) : device.deviceDisplay.TransformToAncestor(mycanvas).Transform(new Point(0, 0));
 
                     LayoutSave devicesave = new LayoutSave(device.deviceID, device.devicename, device.displayName, device.deviceState, device.onStateImage, device.offStateImage, point.X, point.Y);
                     devices.Add(devicesave);
@@ -530,7 +531,7 @@ namespace RibbonTest
 
             foreach (IoTDevice device in this.deviceList)
             {
-                Point point = device.deviceDisplay.TransformToAncestor(mycanvas).Transform(new Point(0, 0));
+                Point point = device.deviceDisplay.Parent == null ? new Point(0, 0) : device.deviceDisplay.TransformToAncestor(mycanvas).Transform(new Point(0, 0));
 
                 LayoutSave devicesave = new LayoutSave(device.deviceID, device.devicename, device.displayName, device.deviceState, device.onStateImage, device.offStateImage, point.X, point.Y);
                 devices.Add(devicesave);
@@ -600,7 +601,8 @@ namespace RibbonTest
                     // Help text is found by indexing the template array with the saved deviceID.
                     // This assumes each template sits at the array position equal to its id.
                     // Deleted devices were saved with id 0, so they come back as template 0
-                    // entries.
+                    // entries that keep their index but, as Delete Device leaves them, show only
+                    // an empty Rectangle on the canvas.
                     DeviceInstance device = new DeviceInstance(savedObject.deviceID, savedObject.devicename, savedObject.displayName, savedObject.onStateImage, savedObject.offStateImage, layoutFontSize, deviceTemplateList[savedObject.deviceID].helpstring);
 
 
@@ -608,7 +610,7 @@ namespace RibbonTest
                     //Add device to drawing board
 
                     //Add device display to map
-                    this.mycanvas.Children.Add(device.deviceDisplay);
+                    this.mycanvas.Children.Add(savedObject.deviceID == 0 ? (UIElement)new Rectangle() : device.deviceDisplay);
 
                     device.deviceDisplay.moveToPoint(savedObject.xpos, savedObject.ypos);
 
