@@ -332,6 +332,7 @@ namespace RibbonTest
             resume.IsEnabled = false;
 
             simulationThread = new Thread(simulationLoop);
+            simulationThread.IsBackground = true;
             simulationThread.Start();
         }
 
@@ -581,7 +582,7 @@ namespace RibbonTest
                 SaveFile saveFile = serializer.Deserialize<SaveFile>(jsonText);
 
                 //Set Font size.
-                fontSizeDropdown.SelectedItem = saveFile.fontsize;
+                fontSizeDropdown.SelectedValue = saveFile.fontsize.ToString();
                 floorplanCheckbox.IsChecked = saveFile.floorplan;
 
                 layoutFontSize = saveFile.fontsize;
