@@ -169,14 +169,11 @@ namespace RibbonTest
             bool shouldReturn = false;
             String errorMessage = "";
 
-            //rule name is always set
-            editrule.ruleName = rName.Text;
-
             // With no type chosen, SelectedIndex -1 gives ruletype 0, which matches none of the
-            // branches below.
-            editrule.ruletype = rType.SelectedIndex + 1;
+            // branches below. The name and type are stored on the rule only once it is valid.
+            int ruletype = rType.SelectedIndex + 1;
             //store parameter to show rule
-            if (editrule.ruletype == 1)
+            if (ruletype == 1)
             {
                 //if time for rule
                 int result = 0;
@@ -191,7 +188,7 @@ namespace RibbonTest
                     shouldReturn = true;
                 }
             }
-            else if (editrule.ruletype == 2)
+            else if (ruletype == 2)
             {
                 //if device for rule
                 if(rdevice.SelectedIndex != -1)
@@ -205,7 +202,7 @@ namespace RibbonTest
                     errorMessage = "No trigger device selected";
                 }
             }
-            else if (editrule.ruletype == 3)
+            else if (ruletype == 3)
             {
                 //if Temperature for rule
                 int result = 0;
@@ -221,7 +218,7 @@ namespace RibbonTest
                     errorMessage = "Temperature equality or value is not set or is not an integer";
                 }
             }
-            else if (editrule.ruletype == 4)
+            else if (ruletype == 4)
             {
                 //if smoke for rule
                 int result = 0;
@@ -248,6 +245,8 @@ namespace RibbonTest
             {
                 // The caller reads shouldSave after ShowDialog returns. Closing any other way
                 // leaves it false.
+                editrule.ruleName = rName.Text;
+                editrule.ruletype = ruletype;
                 shouldSave = true;
                 this.Close();
             }
@@ -279,8 +278,9 @@ namespace RibbonTest
         {
             if (adevicelist.SelectedItem != null)
             {
-                // Removes the entry by its row position in the grid.
-                this.editrule.affectedDevices.RemoveAt(adevicelist.SelectedIndex);
+                // Removes the selected entry itself, so a grid sorted by a column header removes
+                // the right one.
+                this.editrule.affectedDevices.Remove((AffectedDeviceModel)adevicelist.SelectedItem);
                 adevicelist.ItemsSource = null;
                 adevicelist.ItemsSource = this.editrule.affectedDevices;
             }

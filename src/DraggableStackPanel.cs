@@ -84,9 +84,9 @@ namespace RibbonTest
                     if ((currentPosition.X > 30) && (currentPosition.X < windowW - 30))
                     {
                         transform.X = currentPosition.X - clickPosition.X;
-                        // A stored offset of zero or below is not added, so a panel moved to a
-                        // negative offset restarts from the click delta.
-                        if (prevX > 0)
+                        // The stored offset is added whatever its sign, so a panel left at a
+                        // negative offset continues from there.
+                        if (prevX != 0)
                         {
                             transform.X = transform.X + prevX;
                         }
@@ -94,7 +94,7 @@ namespace RibbonTest
                     if ((currentPosition.Y > 30) && (currentPosition.Y < windowH - 30))
                     {
                         transform.Y = currentPosition.Y - clickPosition.Y;
-                        if (prevY > 0)
+                        if (prevY != 0)
                         {
                             transform.Y = transform.Y + prevY;
                         }

@@ -96,24 +96,24 @@ namespace RibbonTest
             {
                 Console.WriteLine("No Connection");
 
-                // Any failure to read the cached device list, including the file not existing yet,
-                // lands in the catch and closes the window.
+                // Only a cached device list that does not exist yet lands in the catch and closes
+                // the window. Any other failure is thrown as in the online path.
                 try
                 {
                     string jsondevicelist = File.ReadAllText(localPath + "devicelist.txt");
                     MessageBox.Show("IoTSim requires an internet connection to update the device list to the latest version in order to support new devices. \n\nThe software will use a previously downloaded version this time.\n\nIf you believe this message is an error, please contact the developer at " + webroot, "No Internet Connection", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
                     proceedWithSetup(jsondevicelist);
                 }
-                catch
+                catch (FileNotFoundException)
                 {
                     //No file to open. Display error message and close.
                     string errorMessage = "IoTSim requires an internet connection on first run to download the latest device list.";
                     errorMessage = errorMessage + "\n\nIf you believe this message is an error, please contact the developer at " + webroot;
                     MessageBox.Show(errorMessage, "First Run", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK, MessageBoxOptions.DefaultDesktopOnly);
 
-                    // Close is called while still inside the constructor, so the window never
-                    // reaches a usable state when there is no cached list.
-                    this.Close();
+                    // This runs inside the constructor, where a closed window could not be shown,
+                    // so the window is closed once it has been shown.
+                    this.Dispatcher.BeginInvoke(new Action(this.Close));
                 }
             }
 
@@ -207,8 +207,8 @@ namespace RibbonTest
                 request.Timeout = 5000;
 
                 // Only reaching the server matters here. The response itself is never read.
-                var response = (HttpWebResponse)request.GetResponse();
-                return true;
+                using (var response = (HttpWebResponse)request.GetResponse())
+                    return true;
             }
             catch
             {

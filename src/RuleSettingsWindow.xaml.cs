@@ -70,7 +70,7 @@ namespace RibbonTest
                 aerw.ShowDialog();
                 if (aerw.shouldSave)
                 {
-                    ((MainWindow)System.Windows.Application.Current.MainWindow).rulelist[rlist.SelectedIndex] = aerw.editrule;
+                    ((MainWindow)System.Windows.Application.Current.MainWindow).rulelist[((MainWindow)System.Windows.Application.Current.MainWindow).rulelist.IndexOf((Rule)rlist.SelectedItem)] = aerw.editrule;
                     rlist.ItemsSource = null;
                     rlist.ItemsSource = ((MainWindow)System.Windows.Application.Current.MainWindow).rulelist;
                 }
@@ -86,7 +86,7 @@ namespace RibbonTest
         {
             if (rlist.SelectedItem != null)
             {
-                ((MainWindow)System.Windows.Application.Current.MainWindow).rulelist.RemoveAt(rlist.SelectedIndex);
+                ((MainWindow)System.Windows.Application.Current.MainWindow).rulelist.Remove((Rule)rlist.SelectedItem);
                 rlist.ItemsSource = null;
                 rlist.ItemsSource = ((MainWindow)System.Windows.Application.Current.MainWindow).rulelist;
             }
