@@ -86,18 +86,12 @@ namespace RibbonTest
                         transform.X = currentPosition.X - clickPosition.X;
                         // The stored offset is added whatever its sign, so a panel left at a
                         // negative offset continues from there.
-                        if (prevX != 0)
-                        {
-                            transform.X = transform.X + prevX;
-                        }
+                        transform.X = transform.X + prevX;
                     }
                     if ((currentPosition.Y > 30) && (currentPosition.Y < windowH - 30))
                     {
                         transform.Y = currentPosition.Y - clickPosition.Y;
-                        if (prevY != 0)
-                        {
-                            transform.Y = transform.Y + prevY;
-                        }
+                        transform.Y = transform.Y + prevY;
 
                     }
                 }
