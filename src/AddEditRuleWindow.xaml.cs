@@ -99,10 +99,10 @@ namespace RibbonTest
             // This requires Application.Current.MainWindow to be a MainWindow, or the cast throws.
             for (int i = 0; i < ((MainWindow)System.Windows.Application.Current.MainWindow).deviceList.Count; i++)
             {
-                IoTDevice temp = ((MainWindow)System.Windows.Application.Current.MainWindow).deviceList[i];
-                IDlist.Add(temp.deviceID);
-                deviceNamelist.Add(temp.devicename);
-                deviceDNamelist.Add(temp.displayName);
+                IoTDevice device = ((MainWindow)System.Windows.Application.Current.MainWindow).deviceList[i];
+                IDlist.Add(device.deviceID);
+                deviceNamelist.Add(device.devicename);
+                deviceDNamelist.Add(device.displayName);
             }
             for (int i = 0; i < deviceNamelist.Count; i++)
             {

@@ -22,14 +22,13 @@ namespace RibbonTest
             MouseLeftButtonDown += Control_MouseLeftButtonDown;
             MouseLeftButtonUp += Control_MouseLeftButtonUp;
             MouseMove += Control_MouseMove;
-            MouseRightButtonDown += Control_MouseRightButtonUp;
+            MouseRightButtonDown += Control_MouseRightButtonDown;
         }
 
         /// <summary>
-        /// Hooked to MouseRightButtonDown despite its name. Throws if rightclicktrigger has no
-        /// handler attached.
+        /// Throws if rightclicktrigger has no handler attached.
         /// </summary>
-        private void Control_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
+        private void Control_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
             rightclicktrigger();
         }

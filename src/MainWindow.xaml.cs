@@ -220,11 +220,11 @@ namespace RibbonTest
 
         private void RibbonWin_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            Ribbon ribbonWindowsTitleBarsHidden = sender as Ribbon;
-            if (ribbonWindowsTitleBarsHidden != null)
+            Ribbon ribbon = sender as Ribbon;
+            if (ribbon != null)
             {
-                ribbonWindowsTitleBarsHidden.IsMinimized = false;
-                ribbonWindowsTitleBarsHidden.IsCollapsed = false;
+                ribbon.IsMinimized = false;
+                ribbon.IsCollapsed = false;
             }
         }
 
@@ -255,24 +255,24 @@ namespace RibbonTest
             }
 
 
-            DeleteDeviceWindow msgBox = new DeleteDeviceWindow(ids, defaultNames, displayNames);
-            msgBox.Owner = this;
-            msgBox.ShowDialog();
+            DeleteDeviceWindow deleteDeviceWindow = new DeleteDeviceWindow(ids, defaultNames, displayNames);
+            deleteDeviceWindow.Owner = this;
+            deleteDeviceWindow.ShowDialog();
 
             // -1 means the dialog closed with nothing chosen.
-            if (msgBox.indexToDelete != -1)
+            if (deleteDeviceWindow.indexToDelete != -1)
             {
 
                 //Remove it from the graphics
-                this.mycanvas.Children.RemoveAt(msgBox.indexToDelete);
+                this.mycanvas.Children.RemoveAt(deleteDeviceWindow.indexToDelete);
 
                 Rectangle rect = new Rectangle();
-                this.mycanvas.Children.Insert(msgBox.indexToDelete, rect);
+                this.mycanvas.Children.Insert(deleteDeviceWindow.indexToDelete, rect);
 
                 //Make it impossible to find
-                deviceList[msgBox.indexToDelete].deviceID = 0;
-                deviceList[msgBox.indexToDelete].devicename = "";
-                deviceList[msgBox.indexToDelete].displayName = "";
+                deviceList[deleteDeviceWindow.indexToDelete].deviceID = 0;
+                deviceList[deleteDeviceWindow.indexToDelete].devicename = "";
+                deviceList[deleteDeviceWindow.indexToDelete].displayName = "";
                 
 
 
@@ -286,15 +286,15 @@ namespace RibbonTest
 
         private void devicebtn_Click(object sender, RoutedEventArgs e, int id, string name, string onStateImg, string offStateImg, string helpstring)
         {
-            AddDeviceWindow msgBox = new AddDeviceWindow(name, offStateImg);
-            msgBox.Owner = this;
-            msgBox.ShowDialog();
+            AddDeviceWindow addDeviceWindow = new AddDeviceWindow(name, offStateImg);
+            addDeviceWindow.Owner = this;
+            addDeviceWindow.ShowDialog();
 
-            if (msgBox.result == 1)
+            if (addDeviceWindow.result == 1)
             {
                 //Create this device to add a new device
 
-                DeviceInstance device = new DeviceInstance(id, name, msgBox.deviceName, onStateImg, offStateImg, layoutFontSize, helpstring);
+                DeviceInstance device = new DeviceInstance(id, name, addDeviceWindow.deviceName, onStateImg, offStateImg, layoutFontSize, helpstring);
 
                 //Add device display to map
                 mycanvas.Children.Add(device.deviceDisplay);
