@@ -59,7 +59,7 @@ namespace RibbonTest
                 rType.SelectedIndex = 1;
                 // IndexOf returns -1 if the stored device index is not in the offered list, which
                 // leaves no trigger device selected.
-                rdevice.SelectedIndex = indexList.IndexOf((int)rule.parameter);
+                rdevice.SelectedIndex = indexList.IndexOf(rule.parameter);
             }
             else if(rule.ruletype == 3)
             {
@@ -258,8 +258,7 @@ namespace RibbonTest
             {
                 // deviceindex is the deviceList index. The state is the combo position, 0 for Off
                 // and 1 for On.
-                AffectedDeviceModel temp = new AffectedDeviceModel(indexList[deviceaddList.SelectedIndex], deviceliststate.SelectedIndex);
-                editrule.affectedDevices.Add(temp);
+                editrule.affectedDevices.Add(new AffectedDeviceModel(indexList[deviceaddList.SelectedIndex], deviceliststate.SelectedIndex));
                 // List<T> raises no change notifications, so the source is reset to make the grid
                 // show the new row.
                 adevicelist.ItemsSource = null;

@@ -49,10 +49,9 @@ namespace RibbonTest
             }
             else
             {
-                int returnValue = dlist.SelectedIndex;
                 // Turns the row into the input position. For example, if positions 0 and 1 were
                 // skipped, row 0 gives 2.
-                this.indexToDelete = indexList[returnValue];
+                this.indexToDelete = indexList[dlist.SelectedIndex];
                 this.Close();
             }
         }

@@ -69,7 +69,7 @@ namespace RibbonTest
         /// </summary>
         private void Control_MouseMove(object sender, MouseEventArgs e)
         {
-            if (isDragging && this != null)
+            if (isDragging)
             {
                 if (!(Application.Current.MainWindow as MainWindow).simulationRunning)
                 {
@@ -82,15 +82,13 @@ namespace RibbonTest
                     }
                     if ((currentPosition.X > 30) && (currentPosition.X < windowW - 30))
                     {
-                        transform.X = currentPosition.X - clickPosition.X;
                         // The stored offset is added whatever its sign, so a panel left at a
                         // negative offset continues from there.
-                        transform.X = transform.X + prevX;
+                        transform.X = currentPosition.X - clickPosition.X + prevX;
                     }
                     if ((currentPosition.Y > 30) && (currentPosition.Y < windowH - 30))
                     {
-                        transform.Y = currentPosition.Y - clickPosition.Y;
-                        transform.Y = transform.Y + prevY;
+                        transform.Y = currentPosition.Y - clickPosition.Y + prevY;
 
                     }
                 }

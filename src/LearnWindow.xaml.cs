@@ -19,8 +19,7 @@ namespace RibbonTest
         public LearnWindow()
         {
             InitializeComponent();
-            string browserpath = (Application.Current.MainWindow as MainWindow).webroot;
-            learnbrowser.Navigate(browserpath + "/helpdocs/");
+            learnbrowser.Navigate((Application.Current.MainWindow as MainWindow).webroot + "/helpdocs/");
 
         }
     }

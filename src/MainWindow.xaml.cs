@@ -42,7 +42,7 @@ namespace RibbonTest
         {
             //Check existence of local support directory
 
-            string localPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "IoTSim" + "\\");
+            string localPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "IoTSim\\");
 
             if(Directory.Exists(localPath) == false)
             {
@@ -140,7 +140,7 @@ namespace RibbonTest
 
                     //large image
        
-                    string imagepath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "IoTSim" + "\\" + device.offStateImg + ".png");
+                    string imagepath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "IoTSim\\" + device.offStateImg + ".png");
 
                     RibbonButton devicebtn = new RibbonButton();
                     devicebtn.Label = device.name;
@@ -363,7 +363,7 @@ namespace RibbonTest
             // layout and the next run start from "off".
             foreach (IoTDevice device in deviceList)
             {
-                ((DeviceInstance)device).SetDeviceState(0);
+                device.SetDeviceState(0);
             }
 
             envVarsLabel.Content = "";
@@ -470,7 +470,7 @@ namespace RibbonTest
                 //Save to file:
 
                 //Create list of saveable devices
-                List<LayoutSave> devices = new List<LayoutSave>() { };
+                List<LayoutSave> devices = new List<LayoutSave>();
 
                 foreach (IoTDevice device in this.deviceList)
                 {
@@ -528,7 +528,7 @@ namespace RibbonTest
             //Save to file:
 
             //Create list of saveable devices
-            List<LayoutSave> devices = new List<LayoutSave>() { };
+            List<LayoutSave> devices = new List<LayoutSave>();
 
             foreach (IoTDevice device in this.deviceList)
             {
