@@ -70,7 +70,7 @@ namespace RibbonTest
                 aerw.ShowDialog();
                 if (aerw.shouldSave)
                 {
-                    ((MainWindow)System.Windows.Application.Current.MainWindow).rulelist[((MainWindow)System.Windows.Application.Current.MainWindow).rulelist.IndexOf((Rule)rlist.SelectedItem)] = aerw.editrule;
+                    // editrule is the selected Rule itself, already changed, so only the grid is rebound.
                     rlist.ItemsSource = null;
                     rlist.ItemsSource = ((MainWindow)System.Windows.Application.Current.MainWindow).rulelist;
                 }
